@@ -76,7 +76,7 @@ namespace Shell.NET.SameFiles
         protected override int Main()
         {
             // do the comparison
-            if (m_opttail == null || m_opttail.Length != 2)
+            if (m_opttail == null || m_opttail.Length < 2 || m_opttail.Length > 2 && GetOption('d') == "")
                 return 2;
             // Handlers must be attached before SameFiles runs, or the per-pair reports are never
             // written.

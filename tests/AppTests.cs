@@ -54,9 +54,9 @@ public class AppTests : App
     }
 
     [Fact]
-    public void TargetDirTakesSecondName()
+    public void TargetDirTakesLaterNames()
     {
-        Assert.Equal("crlf and sub/x are identicals.\n", Run(0, "-d", "sub", "crlf", "x"));
+        Assert.Equal("crlf and sub/x are identicals.\ncrlf and sub/x are identicals.\n", Run(0, "-d", "sub", "crlf", "x", "x"));
     }
 
     [Fact]
